@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// TakeDamage uses Damage for the floating numbers.
+/// </summary>
+public enum SpeechType { Speech, Damage }
