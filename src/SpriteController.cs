@@ -102,7 +102,7 @@ public class SpriteController : MonoBehaviour {
 	public bool ready = false;
 
 	// Use this for initialization
-	void Start () {
+	protected void Start () {
 		stats = new CreatureStats(maxHealth, maxMorale, 100);
 		baseColor = renderer.material.color;
 		// Each character gets its own amplitude between 0 and the inspector value, so they don't
@@ -120,7 +120,7 @@ public class SpriteController : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	void Update ()
+	protected void Update ()
 	{
 		if (!ready || !alive)
 			return;
