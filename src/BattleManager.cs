@@ -93,9 +93,10 @@ public class BattleManager : MonoBehaviour{
 				// this enemy meanwhile.
 				if (thinker.dying)
 					return;
-				// The 1.5 second delay leaves the corpse visible after it leaves the list.
+				// The 1.5 second delay leaves the corpse visible after it leaves the list; the turn steps
+				// back so the enemy that moves into its place still acts.
 				Destroy(enemies[turn], 1.5f);
-				enemies.RemoveAt(turn);
+				enemies.RemoveAt(turn--);
 				NextTurn();
 			}
 		}

@@ -39,9 +39,8 @@ public class CreatureStats {
 
 	public Damage DealDamage(Damage damage){
 
-		// Integer division makes the factor 0 unless morale is at least double its maximum, so
-		// physical damage is normally unchanged.
-		Damage d = new Damage(Mathf.RoundToInt(Mathf.Lerp(damage.physical, 0.1f * damage.physical, (float)Mathf.Max(0, (morale - maxMorale)/maxMorale))), damage.morale);
+		// Morale over the maximum softens physical damage, down to a tenth at double the maximum.
+		Damage d = new Damage(Mathf.RoundToInt(Mathf.Lerp(damage.physical, 0.1f * damage.physical, Mathf.Max(0, (float)(morale - maxMorale)/maxMorale))), damage.morale);
 		health -= d.physical;
 
 		if (health < 0)
