@@ -51,7 +51,7 @@ public class JobTests {
 		Battle.Click(s, s.deselectButton);
 		Assert.False(thrust.selected);
 		Assert.NotEqual(s.popup.showPosition.position, s.popup.transform.position);
-		Battle.Click(s, s.deselectButton);
+		Battle.Click(s, slash);
 		Assert.All(s.hand, c => Assert.True(c.selectable && !c.selected));
 	}
 
