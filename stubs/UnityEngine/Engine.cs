@@ -79,12 +79,12 @@ namespace UnityEngine {
 		public static void Frame() {
 			frame++;
 			now += Time.deltaTime;
-			foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>())
+			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
 				if (!b.started && b.enabled && !b.destroyed) {
 					b.started = true;
 					Send(b, "Start");
 				}
-			foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>())
+			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
 				if (b.started && b.enabled && !b.destroyed)
 					Send(b, "Update");
 			foreach (Coroutine c in routines.ToArray())
@@ -108,10 +108,6 @@ namespace UnityEngine {
 			clicked = true;
 			clickPoint = point;
 			Frame();
-		}
-
-		static T[] FindObjectsOfType<T>() where T : Object {
-			return Object.FindObjectsOfType<T>();
 		}
 
 		// Start and Update are found by name, private ones too, on the most derived class that declares them.
