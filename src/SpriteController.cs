@@ -129,8 +129,9 @@ public class SpriteController : MonoBehaviour {
 		{
 			// Swings to the opposite side of midPos. With midPos.x 0 and waverDist 0.02, a sprite
 			// at -0.02 heads to 0.02.
-			StartCoroutine(translateTo(new Vector3(transform.position.x < midPos.x ? midPos.x + waverDist : midPos.x - waverDist, midPos.y, midPos.z)));
+			// Set first: a swing too short to see ends inside StartCoroutine and clears it.
 			translating = true;
+			StartCoroutine(translateTo(new Vector3(transform.position.x < midPos.x ? midPos.x + waverDist : midPos.x - waverDist, midPos.y, midPos.z)));
 		}
 	}
 

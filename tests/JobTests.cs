@@ -57,7 +57,11 @@ public class JobTests {
 
 	[Fact]
 	public void PlayingABladeHurtsTheTargetAndTheHandIsDrawnFullAgain() {
-		BattleScene s = Battle.Load(b => b.deck.cards = Battle.Cards(b, blades));
+		// Cyrano does not waver, so each idle swing ends as soon as it starts.
+		BattleScene s = Battle.Load(b => {
+			b.deck.cards = Battle.Cards(b, blades);
+			b.cyrano.waverDist = 0;
+		});
 		SpriteController target = s.enemies[0];
 		CardBase card = s.hand[0];
 
@@ -113,7 +117,10 @@ public class JobTests {
 
 	[Fact]
 	public void DefeatTypesTheTextAndNextStartsANewBattle() {
-		BattleScene s = Battle.Load(b => b.cyrano.maxHealth = b.cyrano.maxMorale = 1);
+		BattleScene s = Battle.Load(b => {
+			b.deck.cards = Battle.Cards(b, blades);
+			b.cyrano.maxHealth = b.cyrano.maxMorale = 1;
+		});
 
 		Battle.PlayFirstCard(s, s.enemies[0]);
 

@@ -87,7 +87,7 @@ public class RuleTests {
 
 	[Fact]
 	public void AFullHandHoldsNoMoreThanThreeOfOneCard() {
-		BattleScene s = Battle.Load(b => b.deck.cards = Battle.Cards(b, Enumerable.Repeat("Strike", 9).Append("Slash").ToArray()));
+		BattleScene s = Battle.Load(b => b.deck.cards = Battle.Cards(b, Enumerable.Repeat("Strike", 99).Append("Slash").ToArray()));
 
 		Assert.Equal(3, s.hand.Count(c => c is Strike));
 		Assert.Equal(2, s.hand.Count(c => c is Slash));
