@@ -51,10 +51,8 @@ namespace UnityEngine {
 		public static event Action<int> LevelLoaded;
 
 		internal static void Load(int n) {
-			foreach (GameObject o in scene)
-				foreach (Object obj in o.components.Cast<Object>().Append(o))
-					obj.destroyed = true;
-			scene.Clear();
+			foreach (GameObject o in scene.ToArray())
+				DestroyNow(o);
 			routines.Clear();
 			destroys.Clear();
 			Action build;
@@ -96,11 +94,6 @@ namespace UnityEngine {
 					DestroyNow(d.Key);
 				}
 			clicked = false;
-		}
-
-		public static void Run(float seconds) {
-			for (float end = now + seconds; now < end - 1e-5f; )
-				Frame();
 		}
 
 		// One frame with the mouse button pressed at this point of the screen.
