@@ -13,6 +13,7 @@ public class Hand{
 	private Deck deck;
 
 	private int _maxSize = 5;
+	private int drawing;
 
 	private float base_offset = 0.25f;
 
@@ -91,6 +92,7 @@ public class Hand{
 							count++;
 					}
 					if (count < 3){
+						drawing++;
 						Insert(card, () => OnFinishedDrawing(callback));
 						break;
 					}
@@ -105,9 +107,9 @@ public class Hand{
 	}
 
 	private void OnFinishedDrawing(NotifyComplete callback){
-		// Every inserted card calls back, but only the one that fills the hand enables cards and
-		// fires the callback.
-		if (cards.Count == maxSize){
+		// Every inserted card calls back, but only the last one to land enables cards and fires the
+		// callback.
+		if (--drawing == 0){
 			EnableAll();
 			callback();
 		}

@@ -95,9 +95,15 @@ public class JobTests {
 
 		Assert.False(brigand.alive);
 		Assert.True(s.cyrano.healthPercent + s.cyrano.moralePercent < 2, "the enemy after the dead one still acts");
-		Battle.PlayFirstCard(s, s.enemies.First(e => e.alive));
+		// Two cards, so that the hand draws two and waits for the last before the player acts.
+		Battle.Click(s, s.enemies.First(e => e.alive));
+		Battle.Click(s, s.hand.First(c => c is Thrust));
+		Battle.Click(s, s.hand.First(c => c is Stab));
+		Battle.Click(s, s.playButton);
 		Assert.True(brigand == null);
 		Assert.Equal(new[] {"Spaniard(Clone)", "SpaniardBoss(Clone)"}, s.enemies.Select(e => e.name));
+		for (int i = 0; i < 2; i++)
+			Assert.InRange(s.enemies[i].transform.position.x - s.spawners[i].transform.FindChild("EnemyLocation").position.x, -0.05f, 0.05f);
 	}
 
 	[Fact]
