@@ -81,7 +81,7 @@ public class BattleManager : MonoBehaviour{
 			// Enemies with no EnemyMind are dropped from the turn order instead of acting.
 			EnemyMind thinker = enemies[turn].GetComponent<EnemyMind>();
 			if (thinker == null){
-				enemies.RemoveAt(turn);
+				enemies.RemoveAt(turn--);
 				NextTurn();
 			}
 			else if (thinker.alive){

@@ -77,11 +77,14 @@ public class PlayerMind : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Plays a random victory line, then returns to the idle sprite.
+	/// Plays a random victory line, then returns to the idle sprite and calls back.
 	/// </summary>
 	public void SpeakCelebration(NotifyComplete callback) {
 		spriteController.SetVerbalSprite();
-		spriteController.Speak(victorySpeeches[Random.Range(0, victorySpeeches.Length)], spriteController.SetIdleSprite);
+		spriteController.Speak(victorySpeeches[Random.Range(0, victorySpeeches.Length)], () => {
+			spriteController.SetIdleSprite();
+			callback();
+		});
 	}
 	//pass a deck, a target, and a callback
 	public void Think(Hand hand, SpriteController target, NotifyComplete callback) {

@@ -49,11 +49,12 @@ public class PopupBar : MonoBehaviour {
 	
 	IEnumerator DoMove(Vector3 start, Vector3 end) {
 		float t = 0;
-		// Waits while another move runs, so that two moves never write the position at once. The
-		// start point was captured when the move was requested.
+		// Waits while another move runs, so that two moves never write the position at once, then
+		// starts from where that move left the bar.
 		while(moving) {
 			yield return new WaitForFixedUpdate();
 		}
+		start = transform.position;
 		
 		
 		moving = true;

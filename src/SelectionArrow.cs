@@ -76,7 +76,7 @@ public class SelectionArrow : MonoBehaviour {
 	
 	IEnumerator FadeOpacity(float start, float end) {
 		float t = 0;
-		if(fading) {
+		while(fading) {
 			yield return new WaitForSeconds(0.01f);
 		}
 		

@@ -214,13 +214,13 @@ public class SpriteController : MonoBehaviour {
 
 		Damage remainder = stats.DealDamage(d);
 
-		// Every popup shows the absolute sum of both parts, and its colour comes from which part
-		// is positive. For physical 5 and morale 0 it shows a red "5".
+		// A positive part shows in its own colour, red for physical and blue for morale; a negative sum
+		// shows as its absolute value in yellow. For physical 5 and morale 3 it shows a red "5" and a blue "3".
 		if (remainder.physical > 0)
-			speechController.addText("<color=#AA2222>"+Mathf.Abs(remainder.physical + remainder.morale)+"</color>", Color.black, SpeechType.Damage);
+			speechController.addText("<color=#AA2222>"+Mathf.Abs(remainder.physical)+"</color>", Color.black, SpeechType.Damage);
 
 		if (remainder.morale > 0)
-			speechController.addText("<color=#3588FF>"+Mathf.Abs(remainder.physical + remainder.morale)+"</color>", Color.black, SpeechType.Damage);
+			speechController.addText("<color=#3588FF>"+Mathf.Abs(remainder.morale)+"</color>", Color.black, SpeechType.Damage);
 
 		if (remainder.physical + remainder.morale < 0)
 			speechController.addText("<color=#EEDD22>"+Mathf.Abs(remainder.physical + remainder.morale)+"</color>", Color.black, SpeechType.Damage);
@@ -286,11 +286,11 @@ public class SpriteController : MonoBehaviour {
 							Boast(action.damage, action.speech);
 							break;
 						case ActionType.PhysicalCounter:
-							break;
+							goto default;
 						case ActionType.VerbalCounter:
-							break;
+							goto default;
 						case ActionType.VictorySpeech:
-							break;
+							goto default;
 						case ActionType.Speech:
 							Speak(action.speech, () => {
 								executingAction = false;
@@ -452,7 +452,8 @@ public class SpriteController : MonoBehaviour {
 		if (!alive)
 			yield break;
 
-		int oldColorPri = colorPriority;
+		// A flash that starts during another returns to the priority from before both.
+		int oldColorPri = colorPriority == 10 ? 0 : colorPriority;
 		float t = 0;
 		colorPriority = 10;
 		renderer.material.color = c;

@@ -32,8 +32,8 @@ public class TextWriter : MonoBehaviour {
 		if (i < textChars.Length)
 			WriteNextChar();
 
-		// A click shows the full text at once.
-		if (Input.GetMouseButtonDown(0))
+		// A click while the text is typing shows it all at once.
+		if (Input.GetMouseButtonDown(0) && i < textChars.Length)
 		{
 			textMesh.text = text;
 			i = textChars.Length;
@@ -49,7 +49,7 @@ public class TextWriter : MonoBehaviour {
 		if (t > charDelay)
 		{
 			// Every '<' needs a '>' before the end of the text, or the index runs out of range.
-			if (textChars[i] == '<') {
+			while (i < textChars.Length && textChars[i] == '<') {
 				bool end = textChars[i+1] == '/';
 				string tag = string.Empty;
 				while (true)
@@ -76,7 +76,8 @@ public class TextWriter : MonoBehaviour {
 				}
 			}
 
-			localText += textChars[i];
+			if (i < textChars.Length)
+				localText += textChars[i];
 			textMesh.text = localText + formatting;
 			i++;
 			insertIndex++;

@@ -94,11 +94,12 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void TheTextWriterTypesATagWholeWithItsCloserAfterTheTypedText() {
+	public void TheTextWriterTypesTagsWholeWithTheirClosersAfterTheTypedTextToTheEnd() {
 		BattleScene s = Battle.Load();
 		TextMesh mesh = s.defeatText.GetComponent<TextMesh>();
 		List<string> shown = new List<string>();
-		s.defeatText.text = "ab<color=#AA2222>cd</color>e";
+		// Two tags side by side, and closers at the very end.
+		s.defeatText.text = "ab<b><color=#AA2222>cd</color></b>";
 		s.defeatText.enabled = true;
 
 		for (int i = 0; i < 60; i++) {
@@ -107,7 +108,24 @@ public class RuleTests {
 				shown.Add(mesh.text);
 		}
 
-		Assert.Equal(new[] {"a", "ab", "ab<color=#AA2222>c</color>", "ab<color=#AA2222>cd</color>", "ab<color=#AA2222>cd</color>e"}, shown);
+		Assert.Equal(new[] {"a", "ab", "ab<b><color=#AA2222>c</color></b>", "ab<b><color=#AA2222>cd</color></b>"}, shown);
+		Assert.True(s.defeatShown);
+	}
+
+	[Fact]
+	public void AnActionTheSpriteDoesNotCarryOutAndTheVictoryLineStillCallBack() {
+		BattleScene s = Battle.Load();
+		ActionPlan plan = new ActionPlan();
+		plan.AddAction(new Action(ActionType.PhysicalCounter, s.enemies[0], new Damage(0, 0)));
+		bool planDone = false, celebrated = false;
+
+		s.cyrano.Execute(plan, () => planDone = true);
+		s.manager.cyranoMind.SpeakCelebration(() => celebrated = true);
+		for (int i = 0; i < 600; i++)
+			Host.Frame();
+
+		Assert.True(planDone);
+		Assert.True(celebrated);
 	}
 
 	[Fact]
