@@ -154,7 +154,7 @@ public class CardBase : MonoBehaviour {
 	/// Strike has Attr1 and Insult accepts Attr1.
 	/// </summary>
 	public bool CombosInto(CardBase card){
-		foreach (CardBase.Compattribute attr in combosInto){
+		foreach (Compattribute attr in combosInto){
 			if (card.combosFrom.Contains(attr))
 				return true;
 		}

@@ -22,15 +22,15 @@ public class CreatureStats {
 	}
 
 	public float healthPercent{
-		get {return (float)health/(float)maxHealth;}
+		get {return (float)health/maxHealth;}
 	}
 
 	public float moralePercent{
-		get {return (float)morale/(float)maxMorale;}
+		get {return (float)morale/maxMorale;}
 	}
 
 	public float ragePercent{
-		get {return (float)rage/(float)maxRage;}
+		get {return (float)rage/maxRage;}
 	}
 
 	public bool alive{

@@ -225,7 +225,7 @@ public class SpeechGroup {
 			txt.anchor = TextAnchor.LowerCenter;
 			holder.transform.position = controller.mouth.position;
 			
-			TextInfo textInfo = new TextInfo(holder.transform, null, txt, (OnHitTarget));
+			TextInfo textInfo = new TextInfo(holder.transform, null, txt, OnHitTarget);
 			texts.Add(textInfo);
 		}
 		
@@ -268,7 +268,7 @@ public class SpeechGroup {
 		// (0.05 s), so a 10-word line is fully revealed after about 0.5 s.
 		for(int i = 0; i < maxWords; i++) {
 		
-			TextInfo t= texts[i] as TextInfo;
+			TextInfo t= texts[i];
 			// A negative lifeTime marks a word that has already finished fading or landing.
 			if(t.lifeTime < 0) {
 				continue;
