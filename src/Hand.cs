@@ -75,7 +75,7 @@ public class Hand{
 		cards.Remove(card);
 		// The die delay uses the card's place in play, so played cards leave in sequence; it must
 		// run before play is cleared.
-		card.GetComponent<CardBase>().KillYourself((play.IndexOf(card) * 0.1f));
+		card.GetComponent<CardBase>().KillYourself(play.IndexOf(card) * 0.1f);
 	}
 
 	public void DrawToFull(NotifyComplete callback){
@@ -145,7 +145,7 @@ public class Hand{
 		cards.Remove(card.gameObject);
 
 		// Later played cards draw on top of earlier ones.
-		card.renderer.sortingOrder = (10 + play.Count);
+		card.renderer.sortingOrder = 10 + play.Count;
 
 		card.Move(card.transform.localPosition, new Vector3(0.56f + (0.045f * (play.Count - 1)), 
 			card.transform.localPosition.y + (0.015f * (play.Count - 1)) - 0.01f, card.transform.localPosition.z), 0.3f);
@@ -205,8 +205,7 @@ public class Hand{
 
 	public void FlushPlay(){
 		for (int i = 0; i < play.Count; i++){
-			GameObject p = play[i];
-			Remove(p);
+			Remove(play[i]);
 		}
 		// Remove leaves play untouched, so the list is cleared only after every delay has been
 		// read.

@@ -22,7 +22,7 @@ public class Lerps {
 		else if (value <= 0)
 			return start;
 		else
-			return Mathf.Lerp(start, end, Mathf.Sin(value * Mathf.PI * (0.5f)));
+			return Mathf.Lerp(start, end, Mathf.Sin(value * Mathf.PI * 0.5f));
 	}
 
 	// Smooth Sine-Out interpolation
@@ -33,7 +33,7 @@ public class Lerps {
 		else if (value <= 0)
 			return start;
 		else
-			return Mathf.Lerp(start, end, 1.0f - Mathf.Cos(value * Mathf.PI * (0.5f)));
+			return Mathf.Lerp(start, end, 1.0f - Mathf.Cos(value * Mathf.PI * 0.5f));
 	}
 
 	// Bounce interpolatation

@@ -217,10 +217,10 @@ public class SpriteController : MonoBehaviour {
 		// A positive part shows in its own colour, red for physical and blue for morale; a negative sum
 		// shows as its absolute value in yellow. For physical 5 and morale 3 it shows a red "5" and a blue "3".
 		if (remainder.physical > 0)
-			speechController.addText("<color=#AA2222>"+Mathf.Abs(remainder.physical)+"</color>", Color.black, SpeechType.Damage);
+			speechController.addText("<color=#AA2222>"+remainder.physical+"</color>", Color.black, SpeechType.Damage);
 
 		if (remainder.morale > 0)
-			speechController.addText("<color=#3588FF>"+Mathf.Abs(remainder.morale)+"</color>", Color.black, SpeechType.Damage);
+			speechController.addText("<color=#3588FF>"+remainder.morale+"</color>", Color.black, SpeechType.Damage);
 
 		if (remainder.physical + remainder.morale < 0)
 			speechController.addText("<color=#EEDD22>"+Mathf.Abs(remainder.physical + remainder.morale)+"</color>", Color.black, SpeechType.Damage);
